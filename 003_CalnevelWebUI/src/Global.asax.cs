@@ -14,6 +14,7 @@ namespace Calnevel.WebUI
         protected void Application_Start()
         {
             AreaRegistration.RegisterAllAreas();
+            DbInitializer.Initialize();
             UnityConfig.RegisterComponents();
             RouteConfig.RegisterRoutes(RouteTable.Routes);
         }

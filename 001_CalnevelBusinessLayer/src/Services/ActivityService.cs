@@ -71,12 +71,12 @@ namespace Calnevel.BusinessLayer.Services
             ActivityLog log = new ActivityLog
             {
                 ActivityDate = DateTime.Now,
-                ActivityType = type == StockMovementType.In ? "Stok Girişi" : "Stok Çıkışı",
+                ActivityType = type == StockMovementType.Entry ? "Stok Girişi" : "Stok Çıkışı",
                 Description = $"{quantity} adet ürün için stok hareketi yapıldı.",
                 AdminID = adminId
             };
             // Both the stock movement and its audit entry go into the same commit. Any type other
-            // than In is logged as an outgoing movement.
+            // than Entry is logged as an outgoing movement.
             _unitOfWork.ActivityLogs.Add(log);
 
             _unitOfWork.Commit();

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Net.Http;
 using System.Text;
 using Calnevel.BusinessLayer.Dtos;
@@ -14,7 +15,7 @@ namespace Calnevel.BusinessLayer.Services
         public LicenseApiService()
         {
             // API URL'si
-            _baseUrl = "https://license.vendor.example/";
+            _baseUrl = ConfigurationManager.AppSettings["LicenseApiUrl"] ?? "https://license.vendor.example/";
         }
 
         // Domain'e göre lisans anahtarını al

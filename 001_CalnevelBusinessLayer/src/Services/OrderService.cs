@@ -104,7 +104,7 @@ namespace Calnevel.BusinessLayer.Services
                     { 
                         ProductId = detail.ProductId, 
                         Quantity = detail.Quantity,
-                        MovementType=StockMovementType.StokGirdi,
+                        MovementType=StockMovementType.Entry,
                         MovementDate = DateTime.Now,
                         Description = $"Sipariş No:#{id} iptal edildi.",
                         AdminID=order.AdminID

@@ -29,7 +29,7 @@ namespace Calnevel.BusinessLayer.Services
             {
                 ProductId = productId,
                 Quantity = quantity,
-                MovementType = StockMovementType.StokGirdi,
+                MovementType = StockMovementType.Entry,
                 MovementDate = DateTime.Now,
                 Description = description,
                 AdminID = adminId
@@ -50,7 +50,7 @@ namespace Calnevel.BusinessLayer.Services
             {
                 ProductId = productId,
                 Quantity = -quantity,
-                MovementType = StockMovementType.StokCikti,
+                MovementType = StockMovementType.Exit,
                 MovementDate = DateTime.Now,
                 Description = description,
                 AdminID = adminId
@@ -94,7 +94,7 @@ namespace Calnevel.BusinessLayer.Services
                 {
                     ProductId = productId,
                     Quantity = difference,
-                    MovementType = difference > 0 ? StockMovementType.StokGirdi : StockMovementType.StokCikti,
+                    MovementType = difference > 0 ? StockMovementType.Entry : StockMovementType.Exit,
                     MovementDate = DateTime.Now,
                     Description = description,
                     AdminID = adminId

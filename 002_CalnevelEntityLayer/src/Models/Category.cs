@@ -1,0 +1,8 @@
+namespace Calnevel.EntityLayer.Models
+{
+    public class Category
+    {
+        public int CategoryId { get; set; }
+        public string CategoryName { get; set; }
+    }
+}

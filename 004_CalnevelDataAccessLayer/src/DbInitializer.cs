@@ -1,0 +1,26 @@
+using System.Linq;
+using Calnevel.DataAccessLayer.Context;
+using Calnevel.EntityLayer.Models;
+
+namespace Calnevel.DataAccessLayer
+{
+    /// <summary>
+    /// Creates the schema from Hifi35Context when it is missing and seeds the first administrator,
+    /// so that somebody can sign in.
+    /// </summary>
+    public static class DbInitializer
+    {
+        public static void Initialize()
+        {
+            using (var context = new Hifi35Context())
+            {
+                context.Database.EnsureCreated();
+                if (!context.Admins.Any())
+                {
+                    context.Admins.Add(new Admin { Email = "admin@calnevel.local", Password = "Calnevel2026", FirstName = "Sistem", Surname = "Yöneticisi" });
+                    context.SaveChanges();
+                }
+            }
+        }
+    }
+}
