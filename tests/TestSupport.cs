@@ -21,7 +21,7 @@ namespace Calnevel.Tests
     public abstract class TestSupport
     {
         protected const int AdminId = 1;
-        protected static readonly string SiteRoot = Path.Combine(Path.GetTempPath(), "calnevel-tests");
+        public static readonly string SiteRoot = Path.Combine(Path.GetTempPath(), "calnevel-tests");
         private static bool _registered;
 
         protected TestSupport()
@@ -109,10 +109,8 @@ namespace Calnevel.Tests
     {
         public override string MapPath(string path)
         {
-            return Path.Combine(SiteRootPath, path.TrimStart('/', '~'));
+            return Path.Combine(TestSupport.SiteRoot, path.TrimStart('/', '~'));
         }
-
-        public static string SiteRootPath => Path.Combine(Path.GetTempPath(), "calnevel-tests");
     }
 
     public class FakeFile : HttpPostedFileBase

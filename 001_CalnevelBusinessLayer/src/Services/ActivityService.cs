@@ -23,6 +23,7 @@ namespace Calnevel.BusinessLayer.Services
         public void AddOrder(Order order, int adminId)
         {
             _unitOfWork.Orders.Add(order);
+            _unitOfWork.Commit();
 
             ActivityLog log = new ActivityLog
             {
@@ -33,8 +34,7 @@ namespace Calnevel.BusinessLayer.Services
             };
             _unitOfWork.ActivityLogs.Add(log);
 
-            // The order and its audit entry are saved by this one commit. The description reads
-            // OrderId before saving, so it holds whatever the caller set, which may be unassigned.
+            // The order is saved first, so the description names its real id.
             _unitOfWork.Commit();
         }
 

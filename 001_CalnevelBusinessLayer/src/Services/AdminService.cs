@@ -40,8 +40,8 @@ namespace Calnevel.BusinessLayer.Services
 
         public void Update(Admin admin)
         {
-            // Administrator accounts cannot be edited through this service; every call throws.
-            throw new NotSupportedException();
+            _unitOfWork.Admins.Update(admin);
+            _unitOfWork.Commit();
         }
 
         /// <summary>

@@ -70,6 +70,7 @@ namespace Calnevel.WebUI.Controllers
                var categoryEdit = _categoryService.GetCategoryById(category.CategoryId);
                 if(categoryEdit!=null)
                 {
+                    categoryEdit.CategoryName = category.CategoryName;
                     _categoryService.UpdateCategory(categoryEdit);
                     return RedirectToAction("Index");
                 }

@@ -83,8 +83,7 @@ namespace Calnevel.WebUI.Controllers
                 }
                 // Below one also catches negative stock.
                 ViewBag.StockZeroProductCount = _productService.GetAllProducts().Where(x => x.StockQuantity < 1).Where(x => x.StockQuantity < 1).Count().ToString();
-                // This is the summed amount of all cancelled orders on every date, not a count.
-                ViewBag.OrderCancelledCount = _orderService.GetAllOrders().Where(x => x.Status == "İptal Edildi").Sum(x => x.TotalAmount).ToString();
+                ViewBag.OrderCancelledCount = _orderService.GetAllOrders().Where(x => x.Status == "İptal Edildi").Count().ToString();
                 return View();
             }
             return RedirectToAction("Index", "Login");
