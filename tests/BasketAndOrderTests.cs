@@ -13,13 +13,7 @@ namespace Calnevel.Tests
     {
         public BasketAndOrderTests()
         {
-            using (var db = Db())
-            {
-                db.Products.AddRange(
-                    new Product { ProductName = "Kalem", SalePrice = 5m, StockQuantity = 10, IsStatus = true },
-                    new Product { ProductName = "Defter", SalePrice = 12.5m, StockQuantity = 2, IsStatus = true });
-                db.SaveChanges();
-            }
+            AddKalemAndDefter();
         }
 
         [Fact]
@@ -91,11 +85,7 @@ namespace Calnevel.Tests
         [Fact]
         public void ApproveOrder_ApprovesOnlyAPendingOrder()
         {
-            using (var db = Db())
-            {
-                db.Orders.AddRange(new Order { AdminID = AdminId, Status = "Bekliyor" }, new Order { AdminID = AdminId, Status = "Satış Yapıldı" });
-                db.SaveChanges();
-            }
+            Add(new Order { AdminID = AdminId, Status = "Bekliyor" }, new Order { AdminID = AdminId, Status = "Satış Yapıldı" });
             var service = new OrderService(new UnitOfWork());
 
             Assert.True(service.ApproveOrder(1));

@@ -27,12 +27,8 @@ namespace Calnevel.Tests
         [Fact]
         public void CategoryByProduct_ListsTheCategorysProductsTenToAPage()
         {
-            using (var db = Db())
-            {
-                db.Products.AddRange(Enumerable.Range(1, 12).Select(i => new Product { ProductName = "Ürün " + i, CategoryId = 7 }));
-                db.Products.Add(new Product { ProductName = "Başka", CategoryId = 8 });
-                db.SaveChanges();
-            }
+            Add(Enumerable.Range(1, 12).Select(i => new Product { ProductName = "Ürün " + i, CategoryId = 7 })
+                .Concat(new[] { new Product { ProductName = "Başka", CategoryId = 8 } }).ToArray());
 
             var page = (IPagedList<Product>)((ViewResult)Controller<CategoryController>().CategoryByProduct(7, 2)).Model;
 

@@ -62,11 +62,7 @@ namespace Calnevel.Tests
         [Fact]
         public void Search_FindsProductsByPartOfTheName()
         {
-            using (var db = Db())
-            {
-                db.Products.AddRange(new Product { ProductName = "Suç ve Ceza" }, new Product { ProductName = "Kalem" });
-                db.SaveChanges();
-            }
+            Add(new Product { ProductName = "Suç ve Ceza" }, new Product { ProductName = "Kalem" });
 
             var suggestions = (IEnumerable<object>)((JsonResult)Controller<ProductController>().Search("Ceza")).Data;
             var results = (List<Product>)((ViewResult)Controller<ProductController>().SearchResults("Ceza")).Model;

@@ -14,13 +14,7 @@ namespace Calnevel.Tests
     {
         public StockAndSpeedSaleTests()
         {
-            using (var db = Db())
-            {
-                db.Products.AddRange(
-                    new Product { ProductName = "Kalem", SalePrice = 5m, StockQuantity = 10, IsStatus = true },
-                    new Product { ProductName = "Defter", SalePrice = 12.5m, StockQuantity = 2, IsStatus = true });
-                db.SaveChanges();
-            }
+            AddKalemAndDefter();
         }
 
         [Fact]
@@ -43,11 +37,7 @@ namespace Calnevel.Tests
         {
             var controller = Controller<StockController>();
             controller.PerformStockCount(1, 7, "Yıl sonu");
-            using (var db = Db())
-            {
-                db.StockCounts.Add(new StockCount { ProductId = 2, CountedQuantity = 1, CountDate = DateTime.Now.AddYears(-1), AdminID = AdminId });
-                db.SaveChanges();
-            }
+            Add(new StockCount { ProductId = 2, CountedQuantity = 1, CountDate = DateTime.Now.AddYears(-1), AdminID = AdminId });
 
             Assert.Equal("Stok sayımı başarıyla tamamlandı.", controller.TempData["SuccessMessage"]);
             using (var db = Db())

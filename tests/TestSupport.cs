@@ -7,6 +7,7 @@ using System.Web.Mvc;
 using System.Web.Routing;
 using Calnevel.DataAccessLayer;
 using Calnevel.DataAccessLayer.Context;
+using Calnevel.EntityLayer.Models;
 using Calnevel.WebUI.App_Start;
 using Xunit;
 
@@ -41,6 +42,24 @@ namespace Calnevel.Tests
         protected static Hifi35Context Db()
         {
             return new Hifi35Context();
+        }
+
+        protected static void Add(params object[] entities)
+        {
+            using (var db = Db())
+            {
+                db.AddRange(entities);
+                db.SaveChanges();
+            }
+        }
+
+        /// <summary>
+        /// Kalem (id 1, 10 in stock at 5) and Defter (id 2, 2 in stock at 12.5), both on sale.
+        /// </summary>
+        protected static void AddKalemAndDefter()
+        {
+            Add(new Product { ProductName = "Kalem", SalePrice = 5m, StockQuantity = 10, IsStatus = true },
+                new Product { ProductName = "Defter", SalePrice = 12.5m, StockQuantity = 2, IsStatus = true });
         }
 
         protected static T Controller<T>(int adminId = AdminId, FakeSession session = null) where T : Controller
