@@ -8,6 +8,7 @@ work=$here/.run
 site=$here/003_CalnevelWebUI/src
 pids=""
 trap 'kill $pids 2>/dev/null || true' EXIT
+trap 'exit 130' INT TERM
 
 setup() {
     if ! command -v mono >/dev/null || ! command -v fastcgi-mono-server4 >/dev/null || ! command -v nginx >/dev/null \
