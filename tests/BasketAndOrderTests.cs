@@ -43,6 +43,10 @@ namespace Calnevel.Tests
         public void Basket_RefusesAnEmptyBasketAndMoreThanTheStock()
         {
             var session = new FakeSession();
+            var signedOut = Controller<BasketController>(0, session).AddToBasket(1, 1);
+            Assert.Equal("Oturum açmanız gerekiyor.", Prop(signedOut.Data, "message"));
+            Assert.Null(session["Basket"]);
+
             var empty = Controller<BasketController>(AdminId, session);
             empty.Checkout();
             Assert.Equal("Sepetinizde ürün bulunmamaktadır.", empty.TempData["ErrorMessage"]);

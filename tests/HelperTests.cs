@@ -38,6 +38,7 @@ namespace Calnevel.Tests
 
             Assert.True(PasswordHasher.VerifyPassword("Gizli.123", hash));
             Assert.False(PasswordHasher.VerifyPassword("gizli.123", hash));
+            Assert.NotEqual(hash, PasswordHasher.HashPassword("Gizli.123"));
         }
 
         [Fact]

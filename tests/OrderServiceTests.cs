@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Calnevel.BusinessLayer.Services;
 using Calnevel.DataAccessLayer.Repositories;
@@ -30,6 +31,26 @@ namespace Calnevel.Tests
                 Assert.Equal(new[] { -2, -2 }, db.StockMovements.OrderBy(m => m.ProductId).Select(m => m.Quantity));
                 Assert.All(db.StockMovements, m => Assert.Equal(StockMovementType.Exit, m.MovementType));
                 Assert.Equal(new[] { 8, 0 }, db.Products.OrderBy(p => p.ProductId).Select(p => p.StockQuantity));
+            }
+        }
+
+        [Fact]
+        public void CreateOrder_KeepsNothing_WhenALaterItemIsShortOfStock()
+        {
+            AddKalemAndDefter();
+
+            var error = Assert.Throws<Exception>(() => new OrderService(new UnitOfWork()).CreateOrder(new[]
+            {
+                new BasketItem { ProductId = 1, ProductName = "Kalem", Quantity = 2, UnitPrice = 10m },
+                new BasketItem { ProductId = 2, ProductName = "Defter", Quantity = 3, UnitPrice = 25m }
+            }, AdminId));
+
+            Assert.Equal("Yetersiz stok: Defter", error.Message);
+            using (var db = Db())
+            {
+                Assert.Empty(db.Orders);
+                Assert.Empty(db.StockMovements);
+                Assert.Equal(new[] { 10, 2 }, db.Products.OrderBy(p => p.ProductId).Select(p => p.StockQuantity));
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Calnevel.BusinessLayer.Helper;
 using Calnevel.BusinessLayer.Services;
 using Calnevel.DataAccessLayer.Repositories;
 using Calnevel.EntityLayer.Enums;
@@ -32,6 +33,7 @@ namespace Calnevel.Tests
             var service = new AdminService(new UnitOfWork());
             service.Add(new Admin { Email = "ayse@calnevel.local", Password = "1", FirstName = "Ayşe", Surname = "Kaya" });
             var admin = service.ValidateAdmin("ayse@calnevel.local");
+            Assert.True(PasswordHasher.VerifyPassword("1", admin.Password));
 
             admin.Surname = "Yılmaz";
             service.Update(admin);

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Web.Mvc;
 using Calnevel.WebUI.Controllers;
 using Xunit;
@@ -25,6 +26,7 @@ namespace Calnevel.Tests
             Assert.Equal("LicenseActivation", result.Url);
             Assert.Equal("Bu domain için lisans bulunamadı. Lütfen yeni lisans giriniz.", controller.TempData["ErrorMessage"]);
             Assert.Null(session["AdminID"]);
+            Assert.NotEqual("Calnevel2026", Db().Admins.Single().Password);
         }
 
         [Fact]

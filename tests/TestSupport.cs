@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
+using Calnevel.BusinessLayer.Helper;
 using Calnevel.DataAccessLayer;
 using Calnevel.DataAccessLayer.Context;
 using Calnevel.EntityLayer.Models;
@@ -31,7 +32,7 @@ namespace Calnevel.Tests
             {
                 context.Database.EnsureDeleted();
             }
-            DbInitializer.Initialize();
+            DbInitializer.Initialize(PasswordHasher.HashPassword);
             if (!_registered)
             {
                 UnityConfig.RegisterComponents();

@@ -1,3 +1,4 @@
+using Calnevel.BusinessLayer.Helper;
 using Calnevel.BusinessLayer.Interfaces;
 using Calnevel.BusinessLayer.Services;
 using Calnevel.DataAccessLayer;
@@ -14,7 +15,7 @@ namespace Calnevel.WebUI
         protected void Application_Start()
         {
             AreaRegistration.RegisterAllAreas();
-            DbInitializer.Initialize();
+            DbInitializer.Initialize(PasswordHasher.HashPassword);
             UnityConfig.RegisterComponents();
             RouteConfig.RegisterRoutes(RouteTable.Routes);
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Calnevel.DataAccessLayer.Context;
 using Calnevel.EntityLayer.Models;
@@ -6,11 +7,12 @@ namespace Calnevel.DataAccessLayer
 {
     /// <summary>
     /// Creates the schema from Hifi35Context when it is missing and seeds the first administrator,
-    /// so that somebody can sign in.
+    /// so that somebody can sign in. Passwords still held in plain text are
+    /// replaced by what hashPassword gives.
     /// </summary>
     public static class DbInitializer
     {
-        public static void Initialize()
+        public static void Initialize(Func<string, string> hashPassword)
         {
             using (var context = new Hifi35Context())
             {
@@ -20,6 +22,11 @@ namespace Calnevel.DataAccessLayer
                     context.Admins.Add(new Admin { Email = "admin@calnevel.local", Password = "Calnevel2026", FirstName = "Sistem", Surname = "Yöneticisi" });
                     context.SaveChanges();
                 }
+                foreach (var admin in context.Admins.Where(a => !a.Password.Contains(":")).ToList())
+                {
+                    admin.Password = hashPassword(admin.Password);
+                }
+                context.SaveChanges();
             }
         }
     }

@@ -18,25 +18,27 @@ namespace Calnevel.BusinessLayer.Helper
                     double ratio = Math.Min(widthRatio, heightRatio);
                     int newWidth = (int)(originalImage.Width * ratio);
                     int newHeight = (int)(originalImage.Height * ratio);
-                    Bitmap resizedImage = new Bitmap(newWidth, newHeight);
-                    using (Graphics g = Graphics.FromImage(resizedImage))
+                    using (Bitmap resizedImage = new Bitmap(newWidth, newHeight))
                     {
-                        g.DrawImage(originalImage, 0, 0, newWidth, newHeight);
+                        using (Graphics g = Graphics.FromImage(resizedImage))
+                        {
+                            g.DrawImage(originalImage, 0, 0, newWidth, newHeight);
+                        }
+                        ImageFormat format;
+                        if (originalImage.RawFormat.Equals(ImageFormat.Jpeg))
+                            format = ImageFormat.Jpeg;
+                        else if (originalImage.RawFormat.Equals(ImageFormat.Png))
+                            format = ImageFormat.Png;
+                        else if (originalImage.RawFormat.Equals(ImageFormat.Gif))
+                            format = ImageFormat.Gif;
+                        else if (originalImage.RawFormat.Equals(ImageFormat.Bmp))
+                            format = ImageFormat.Bmp;
+                        else if (originalImage.RawFormat.Equals(ImageFormat.Tiff))
+                            format = ImageFormat.Tiff;
+                        else
+                            format = ImageFormat.Jpeg;
+                        resizedImage.Save(outputPath, format);
                     }
-                    ImageFormat format;
-                    if (originalImage.RawFormat.Equals(ImageFormat.Jpeg))
-                        format = ImageFormat.Jpeg;
-                    else if (originalImage.RawFormat.Equals(ImageFormat.Png))
-                        format = ImageFormat.Png;
-                    else if (originalImage.RawFormat.Equals(ImageFormat.Gif))
-                        format = ImageFormat.Gif;
-                    else if (originalImage.RawFormat.Equals(ImageFormat.Bmp))
-                        format = ImageFormat.Bmp;
-                    else if (originalImage.RawFormat.Equals(ImageFormat.Tiff))
-                        format = ImageFormat.Tiff;
-                    else
-                        format = ImageFormat.Jpeg;
-                    resizedImage.Save(outputPath, format);
                 }
             }
             catch (Exception)

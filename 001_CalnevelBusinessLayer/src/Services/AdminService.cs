@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Calnevel.BusinessLayer.Helper;
 using Calnevel.BusinessLayer.Interfaces;
 using Calnevel.DataAccessLayer.Interfaces;
 using Calnevel.EntityLayer.Models;
@@ -18,6 +19,7 @@ namespace Calnevel.BusinessLayer.Services
 
         public void Add(Admin admin)
         {
+            admin.Password = PasswordHasher.HashPassword(admin.Password);
             _unitOfWork.Admins.Add(admin);
             _unitOfWork.Commit();
         }

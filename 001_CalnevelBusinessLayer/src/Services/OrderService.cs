@@ -21,47 +21,52 @@ namespace Calnevel.BusinessLayer.Services
 
         public void CreateOrder(IEnumerable<BasketItem> basketItems, int adminId)
         {
-            var order = new Order
+            // Nothing is kept unless every item is sold: the commits below stay in this transaction.
+            using (var transaction = _unitOfWork.BeginTransaction())
             {
-                AdminID = adminId,
-                Status = "Satış Yapıldı",
-                OrderDate = DateTime.Now,
-                TotalAmount = basketItems.Sum(b => b.TotalPrice)
-            };
-            _unitOfWork.Orders.Add(order);
-            _unitOfWork.Commit();
-
-            foreach (var item in basketItems)
-            {
-                var product = _unitOfWork.Products.GetById(item.ProductId);
-                if (product == null)
-                    throw new Exception("Ürün bulunamadı: " + item.ProductName);
-                if (product.StockQuantity < item.Quantity)
-                    throw new Exception("Yetersiz stok: " + item.ProductName);
-
-                var orderDetail = new OrderDetail
+                var order = new Order
                 {
-                    OrderId = order.OrderId,
-                    ProductId = item.ProductId,
-                    Quantity = item.Quantity,
-                    UnitPrice = item.UnitPrice,
-                    TotalPrice = item.TotalPrice
+                    AdminID = adminId,
+                    Status = "Satış Yapıldı",
+                    OrderDate = DateTime.Now,
+                    TotalAmount = basketItems.Sum(b => b.TotalPrice)
                 };
-                _unitOfWork.OrderDetails.Add(orderDetail);
+                _unitOfWork.Orders.Add(order);
+                _unitOfWork.Commit();
 
-                // StockService üzerinden stok düşür!
-                _stockService.RemoveStock(item.ProductId, item.Quantity, "Sipariş üzerinden stok düşümü", adminId);
+                foreach (var item in basketItems)
+                {
+                    var product = _unitOfWork.Products.GetById(item.ProductId);
+                    if (product == null)
+                        throw new Exception("Ürün bulunamadı: " + item.ProductName);
+                    if (product.StockQuantity < item.Quantity)
+                        throw new Exception("Yetersiz stok: " + item.ProductName);
+
+                    var orderDetail = new OrderDetail
+                    {
+                        OrderId = order.OrderId,
+                        ProductId = item.ProductId,
+                        Quantity = item.Quantity,
+                        UnitPrice = item.UnitPrice,
+                        TotalPrice = item.TotalPrice
+                    };
+                    _unitOfWork.OrderDetails.Add(orderDetail);
+
+                    // StockService üzerinden stok düşür!
+                    _stockService.RemoveStock(item.ProductId, item.Quantity, "Sipariş üzerinden stok düşümü", adminId);
+                }
+                var activityLog = new ActivityLog
+                {
+                    ActivityDate = DateTime.Now,
+                    ActivityType = "Yeni Sipariş",
+                    Description = $"Sipariş No: {order.OrderId} için sipariş oluşturuldu." +
+                                  $"Yeni Sipariş: {order.TotalAmount}",
+                    AdminID = adminId
+                };
+                _unitOfWork.ActivityLogs.Add(activityLog);
+                _unitOfWork.Commit();
+                transaction.Commit();
             }
-            var activityLog = new ActivityLog
-            {
-                ActivityDate = DateTime.Now,
-                ActivityType = "Yeni Sipariş",
-                Description = $"Sipariş No: {order.OrderId} için sipariş oluşturuldu." +
-                              $"Yeni Sipariş: {order.TotalAmount}",
-                AdminID = adminId
-            };
-            _unitOfWork.ActivityLogs.Add(activityLog);
-            _unitOfWork.Commit();
         }
 
         public IEnumerable<Order> GetAllOrders()

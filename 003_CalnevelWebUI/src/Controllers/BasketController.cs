@@ -44,14 +44,18 @@ namespace Calnevel.WebUI.Controllers
         [HttpPost]
         public JsonResult AddToBasket(int productId, int quantity)
         {
+            if (LoginAdminID <= 0)
+            {
+                return Json(new { success = false, message = "Oturum açmanız gerekiyor." });
+            }
+
             var product = _productService.GetProductById(productId);
-            if (quantity <= 0 || product == null || product.StockQuantity < quantity)
+            var basket = Session["Basket"] as List<BasketItem> ?? new List<BasketItem>();
+            var basketItem = basket.FirstOrDefault(b => b.ProductId == productId);
+            if (quantity <= 0 || product == null || product.StockQuantity < quantity + (basketItem?.Quantity ?? 0))
             {
                 return Json(new { success = false, message = "Yeterli stok bulunmamaktadır." });
             }
-
-            var basket = Session["Basket"] as List<BasketItem> ?? new List<BasketItem>();
-            var basketItem = basket.FirstOrDefault(b => b.ProductId == productId);
 
             if (basketItem != null)
             {

@@ -1,3 +1,4 @@
+using Calnevel.BusinessLayer.Helper;
 using Calnevel.BusinessLayer.Interfaces;
 using Calnevel.BusinessLayer.Services;
 using Calnevel.DataAccessLayer.Interfaces;
@@ -30,7 +31,7 @@ namespace Calnevel.WebUI.Controllers
 
 
             var admin = _adminService.ValidateAdmin(email);
-            if (admin == null || admin.Password != password)
+            if (admin == null || !PasswordHasher.VerifyPassword(password, admin.Password))
             {
                 ViewBag.Error = "Geçersiz e-posta veya şifre.";
                 return View();

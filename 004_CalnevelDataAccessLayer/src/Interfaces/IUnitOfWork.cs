@@ -1,5 +1,6 @@
 using Calnevel.EntityLayer.Enums;
 using Calnevel.EntityLayer.Models;
+using Microsoft.EntityFrameworkCore.Storage;
 
 namespace Calnevel.DataAccessLayer.Interfaces
 {
@@ -14,5 +15,6 @@ namespace Calnevel.DataAccessLayer.Interfaces
         IRepository<StockCount> StockCounts { get; }
         IRepository<ActivityLog> ActivityLogs { get; }
         void Commit();
+        IDbContextTransaction BeginTransaction();
     }
 }

@@ -2,6 +2,7 @@ using Calnevel.DataAccessLayer.Context;
 using Calnevel.DataAccessLayer.Interfaces;
 using Calnevel.EntityLayer.Enums;
 using Calnevel.EntityLayer.Models;
+using Microsoft.EntityFrameworkCore.Storage;
 
 namespace Calnevel.DataAccessLayer.Repositories
 {
@@ -34,6 +35,11 @@ namespace Calnevel.DataAccessLayer.Repositories
         public void Commit()
         {
             _context.SaveChanges();
+        }
+
+        public IDbContextTransaction BeginTransaction()
+        {
+            return _context.Database.BeginTransaction();
         }
     }
 }
