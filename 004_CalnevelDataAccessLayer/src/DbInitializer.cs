@@ -7,8 +7,8 @@ namespace Calnevel.DataAccessLayer
 {
     /// <summary>
     /// Creates the schema from Hifi35Context when it is missing and seeds the first administrator,
-    /// so that somebody can sign in. Passwords still held in plain text are
-    /// replaced by what hashPassword gives.
+    /// so that somebody can sign in. Its password, and any still held in plain text from before, are
+    /// stored as hashPassword gives them.
     /// </summary>
     public static class DbInitializer
     {
@@ -19,7 +19,7 @@ namespace Calnevel.DataAccessLayer
                 context.Database.EnsureCreated();
                 if (!context.Admins.Any())
                 {
-                    context.Admins.Add(new Admin { Email = "admin@calnevel.local", Password = "Calnevel2026", FirstName = "Sistem", Surname = "Yöneticisi" });
+                    context.Admins.Add(new Admin { Email = "admin@calnevel.local", Password = hashPassword("Calnevel2026"), FirstName = "Sistem", Surname = "Yöneticisi" });
                     context.SaveChanges();
                 }
                 foreach (var admin in context.Admins.Where(a => !a.Password.Contains(":")).ToList())
