@@ -5,7 +5,7 @@ set -eu
 cd "$(dirname "$0")"
 here=$(pwd)
 work=$here/.run
-site=$here/003_CalnevelWebUI/src
+site=$here/Calnevel.WebUI
 pids=""
 trap 'kill $pids 2>/dev/null || true' EXIT
 trap 'exit 130' INT TERM
