@@ -155,8 +155,7 @@ namespace Calnevel.WebUI.Controllers
                     }
                 }
 
-                int adminID = LoginAdminID;
-                _orderService.CreateOrder(basket, adminID);
+                _orderService.CreateOrder(basket, LoginAdminID);
 
                 Session["Basket"] = null;
                 TempData["SuccessMessage"] = "Sipariş başarıyla tamamlandı.";

@@ -54,16 +54,12 @@ namespace Calnevel.WebUI.Controllers
                     ViewBag.TodayOrderPriceTotal = 0;
                 }
 
-                // The day-first pattern matches the tr-TR parse below, so the round trip yields
-                // today's date at midnight.
-                var today = DateTime.Now.ToString("dd/MM/yyyy");
-                DateTime dateValue = DateTime.Parse(today, new CultureInfo("tr-TR"));
                 var todayOrders = _orderService.GetAllOrders()
-                  .Where(x => x.OrderDate.Date == dateValue && x.Status == "Satış Yapıldı")
+                  .Where(x => x.OrderDate.Date == bugun && x.Status == "Satış Yapıldı")
                   .Count()
                   .ToString();
 
-                var todayCanceled = _orderService.GetAllOrders().Where(x => x.OrderDate.Date == dateValue && x.Status == "İptal Edildi").Count().ToString();
+                var todayCanceled = _orderService.GetAllOrders().Where(x => x.OrderDate.Date == bugun && x.Status == "İptal Edildi").Count().ToString();
                 if (todayCanceled != null)
                 {
                     ViewBag.TodayCancelledOrderCount = todayCanceled;
@@ -82,7 +78,7 @@ namespace Calnevel.WebUI.Controllers
                     ViewBag.TodaySaleProductQuantity = 0;
                 }
                 // Below one also catches negative stock.
-                ViewBag.StockZeroProductCount = _productService.GetAllProducts().Where(x => x.StockQuantity < 1).Where(x => x.StockQuantity < 1).Count().ToString();
+                ViewBag.StockZeroProductCount = _productService.GetAllProducts().Where(x => x.StockQuantity < 1).Count().ToString();
                 ViewBag.OrderCancelledCount = _orderService.GetAllOrders().Where(x => x.Status == "İptal Edildi").Count().ToString();
                 return View();
             }
